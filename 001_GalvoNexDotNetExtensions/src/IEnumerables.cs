@@ -12,7 +12,6 @@ using System;
 using System.Windows;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
-using HorusEye.Support.Messages;
 
 namespace GalvoNex.DotNetExtensions
 {

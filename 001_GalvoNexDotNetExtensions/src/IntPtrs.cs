@@ -6,7 +6,6 @@ using System;
 using System.Windows;
 using Microsoft.Win32;
 using System.Security.AccessControl;
-using HorusEye.Support.Messages;
 
 namespace GalvoNex.DotNetExtensions
 {

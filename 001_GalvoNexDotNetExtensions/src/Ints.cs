@@ -5,7 +5,6 @@
 using System.Windows;
 using Microsoft.Win32;
 using System.Security.AccessControl;
-using HorusEye.Support.Messages;
 using System.Globalization;
 
 namespace GalvoNex.DotNetExtensions

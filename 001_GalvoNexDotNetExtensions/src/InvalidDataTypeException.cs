@@ -9,8 +9,6 @@
 using System;
 using System.Windows;
 using System.Runtime.Serialization;
-using HorusEye.Support.Dialogs;
-using HorusEye.Support.Messages;
 
 namespace GalvoNex.DotNetExtensions
 {

@@ -8,8 +8,6 @@
 using System;
 using System.Windows;
 using System.Runtime.Serialization;
-using HorusEye.Support.Dialogs;
-using HorusEye.Support.Messages;
 using System.Security.Policy;
 
 namespace GalvoNex.DotNetExtensions

@@ -8,7 +8,6 @@
  * packet, and gives it to a pending waiter or to ProcessReceivedMessageAction; the same window
  * answers shutdown queries according to PreventShutdown.
  */
-using ParseCommand;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,9 +16,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using HorusEye.Support.Dialogs;
-using HorusEye.Support.Messages;
-using HorusEye.Support.Patterns;
 
 namespace GalvoNex.DotNetExtensions
 {

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Windows;
-using HorusEye.Support.Messages;
 using System.Collections;
 
 namespace GalvoNex.DotNetExtensions

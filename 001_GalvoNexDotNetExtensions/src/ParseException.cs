@@ -8,7 +8,6 @@
  */
 using System;
 using System.Runtime.Serialization;
-using HorusEye.Support.Messages;
 
 namespace GalvoNex.DotNetExtensions
 {

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace GalvoNex.DotNetExtensions
 {
-  internal static class Strings
+  internal static partial class Strings
   {
     private enum CharGroup { Lower, Upper, Digit, Else }
 
@@ -177,7 +177,7 @@ namespace GalvoNex.DotNetExtensions
     /// if formatting failed. Instead, the resulting string contains a message about the
     /// failed formatting.
     /// </summary>
-    public static string FormatSafe(string format, params object[] args)
+    public static string FormatSafe(this string format, params object[] args)
     {
       try
       {
