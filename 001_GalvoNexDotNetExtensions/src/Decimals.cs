@@ -227,7 +227,7 @@ namespace GalvoNex.DotNetExtensions
 
             // Create a Culture clone whose decimal digits is changed to the user preference
             var customCulture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
-            customCulture.NumberFormat.NumberDecimalDigits = digits;
+            customCulture.NumberFormat.CurrencyDecimalDigits = digits;
             if (!withCurrencySymbol)
             {
                 customCulture.NumberFormat.CurrencySymbol = string.Empty;

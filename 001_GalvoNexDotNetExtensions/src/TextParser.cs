@@ -473,7 +473,7 @@ namespace GalvoNex.DotNetExtensions
                 else if (CheckForChar('u'))
                 {
                     pos++;
-                    ch = Convert.ToChar(int.Parse(ReadPassageUntilStopStrings("'")));
+                    ch = Convert.ToChar(Convert.ToInt32(ReadPassageUntilStopStrings("'"), 16));
                 }
                 else
                 {
@@ -1000,6 +1000,7 @@ namespace GalvoNex.DotNetExtensions
                 }
                 if (ch != '0' && ch != '1')
                 {
+                    pos--;
                     break;
                 }
                 found = true;
@@ -1039,6 +1040,7 @@ namespace GalvoNex.DotNetExtensions
                 }
                 if (ch < 'A' || ch > 'F')
                 {
+                    pos--;
                     break;
                 }
                 found = true;
@@ -1227,7 +1229,7 @@ namespace GalvoNex.DotNetExtensions
             {
                 text += Translator.T(" (Source: {0})", Source);
             }
-            ParseException ex = new ParseException(text, pos, lineNumber, ColumnNumber, text);
+            ParseException ex = new ParseException(this.text, pos, lineNumber, ColumnNumber, text);
             if (Source.IsVisible())
             {
                 ex.Data.Add("Source", Source);
@@ -1261,7 +1263,7 @@ namespace GalvoNex.DotNetExtensions
             ParseException ex2 = new ParseException(text, pos, lineNumber, ColumnNumber, str, ex, arguments);
             if (Source.IsVisible())
             {
-                ex.Data.Add("Source", Source);
+                ex2.Data.Add("Source", Source);
             }
             throw ex2;
         }

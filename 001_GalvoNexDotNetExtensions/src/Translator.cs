@@ -50,6 +50,7 @@ namespace GalvoNex.DotNetExtensions
     {
       if (!tableLoaded)
       {
+        tableLoaded = true; // Before the file is read: a failing assertion translates its message without loading again
         // Must determine the Extension connector's language from the Atlas Subtitler application's data.
         var settingsPath = Path.Combine(ApplicationHelper.AppDataDirectory, "Settings.xml");
         if (File.Exists(settingsPath))
@@ -125,7 +126,6 @@ namespace GalvoNex.DotNetExtensions
             }
           }
         }
-        tableLoaded = true;
         ReasonSeparatorT = T(ReasonSeparator);
       }
     }

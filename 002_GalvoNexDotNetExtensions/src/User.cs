@@ -43,7 +43,7 @@ namespace GalvoNex.DotNetExtensions
                if (name != null)
                {
                   // Trim the domain
-                  name = name.Rest(name.Pos(@"\") + 1);
+                  name = name.Rest(name.IndexOf('\\') + 1);
                }
                return name;
             }
