@@ -1,6 +1,7 @@
 #region Using directives
 
 using System;
+using System.Security.Principal;
 using Xunit;
 
 #endregion
@@ -13,6 +14,15 @@ namespace GalvoNex.DotNetExtensions.Tests
         public void WindowsIdentityUserNameIsTheNameWithoutDomain()
         {
             Assert.Equal(Environment.UserName, User.WindowsIdentityUserName);
+        }
+
+
+        [Fact]
+        public void HasAdminRightsAgreesWithTheCurrentIdentity()
+        {
+            var principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+
+            Assert.Equal(principal.IsInRole(WindowsBuiltInRole.Administrator), User.HasAdminRights);
         }
     }
 }
