@@ -40,17 +40,7 @@ namespace GalvoNex.DotNetExtensions
         [NotNull]
         public static string L([NotNull] string path, bool isFile)
         {
-            if (path.Length <= (isFile ? 259 : 247) || path.StartsWith(LongPathPrefix))
-            {
-                return path;
-            }
-
-            if (path.StartsWith(@"\\"))
-            {
-                return LongPathPrefix + @"UNC\" + path.Substring(2);
-            }
-
-            return LongPathPrefix + path;
+            return path.Length > (isFile ? 259 : 247) ? LongPathPrefix + path : path;
         }
     }
 }
