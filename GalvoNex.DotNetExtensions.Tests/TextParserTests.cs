@@ -134,7 +134,6 @@ namespace GalvoNex.DotNetExtensions.Tests
             Assert.False(parser.OptionalWord("fro"));
             Assert.True(parser.OptionalWord("FROM", StringComparison.OrdinalIgnoreCase));
             Assert.Equal("table", parser.ReadPassageWithoutBlanksAndSkipStop(";"));
-            parser.Passage(";");
             Assert.Equal(" key", parser.ReadPassage(";", ": "));
             Assert.Equal("value", parser.ReadPassageUntilStopStrings(";"));
             Assert.True(parser.CheckForChar(';'));

@@ -317,7 +317,7 @@ namespace GalvoNex.DotNetExtensions
         public string ReadPassageWithoutBlanksAndSkipStop(params string[] stopStrings)
         {
             SkipWhiteSpace();
-            return ReadPassageUntilStopStrings(stopStrings);
+            return ReadPassage(stopStrings);
         }
 
 
