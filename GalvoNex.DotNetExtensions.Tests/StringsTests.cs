@@ -81,7 +81,7 @@ namespace GalvoNex.DotNetExtensions.Tests
         [Fact]
         public void IndentationWrappingAndLines()
         {
-            Assert.Equal(" a\n\t b", "  a\n    b".ChangeIndentation(4, 1));
+            Assert.Equal(" a\n\t b", "  a\n   \n    b".ChangeIndentation(4, 1));
             Assert.Equal("aaa bbb\nccc", "aaa bbb ccc".WrapText(8));
             Assert.Equal("  aaa bbb\n  ccc", "  aaa bbb ccc".WrapText(10));
             Assert.Equal("abcd\nefgh\nij", "abcdefghij".WrapText(4));

@@ -386,7 +386,7 @@ namespace GalvoNex.DotNetExtensions
           lines[index] = nL + lines[index].TrimStart('\t', ' ');
         }
 
-        text = lines.ToString("\n");
+        text = lines.Where(l => l != null).ToString("\n");
       }
       return text;
     }
