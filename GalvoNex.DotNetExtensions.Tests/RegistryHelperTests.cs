@@ -13,7 +13,7 @@ namespace GalvoNex.DotNetExtensions.Tests
         [Fact]
         public void PutsReadsFindsAndDeletesValuesByPath()
         {
-            var keyName = @"Software\GalvoNexTests" + Guid.NewGuid().ToString("N");
+            var keyName = "GalvoNexTests" + Guid.NewGuid().ToString("N");
             var path = @"HKCU\" + keyName;
             try
             {
@@ -35,6 +35,8 @@ namespace GalvoNex.DotNetExtensions.Tests
                 Assert.Same(Registry.LocalMachine, RegistryHelper.FindRootNode("hklm"));
                 Assert.Same(Registry.Users, RegistryHelper.FindRootNode("HKEY_USERS"));
                 Assert.Null(RegistryHelper.FindRootNode("HKXX"));
+                Assert.True(RegistryHelper.Delete(path));
+                Assert.Null(RegistryHelper.GetNodeOrValue(path));
             }
             finally
             {

@@ -148,7 +148,7 @@ namespace GalvoNex.DotNetExtensions
             var absolutePath = node.Name;
             var absolutePathOfParent = Path.GetDirectoryName(absolutePath);
             var nameOfNode = Path.GetFileName(absolutePath);
-            var parent = (RegistryKey)GetNodeOrValue(absolutePathOfParent, true);
+            var parent = FindRootNode(absolutePathOfParent) ?? (RegistryKey)GetNodeOrValue(absolutePathOfParent, true);
             Assertions.Assert(parent != null, "Parent found");
             node.Close();
             parent.DeleteSubKeyTree(nameOfNode);
