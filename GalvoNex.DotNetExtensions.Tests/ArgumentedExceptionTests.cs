@@ -1,6 +1,7 @@
 #region Using directives
 
 using System;
+using System.Reflection;
 using Xunit;
 
 #endregion
@@ -57,6 +58,8 @@ namespace GalvoNex.DotNetExtensions.Tests
             Assert.Contains("---> AggregateException", text);
             Assert.Matches(@"ToTextShowsInnerAndAggregatedExceptionsAndTheStackWithOffsets.* \+[0-9A-F]+", text);
             Assert.DoesNotContain("=====", thrown.ToText(false));
+            Assert.Contains("Type: ReflectionTypeLoadException",
+                new ReflectionTypeLoadException(new Type[1], new Exception[1]).ToText());
         }
 
 

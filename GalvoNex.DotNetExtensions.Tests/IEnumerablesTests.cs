@@ -46,6 +46,7 @@ namespace GalvoNex.DotNetExtensions.Tests
             Assert.False(IEnumerables.Equals(new[] { 1, 2 }, 12));
             Assert.Equal(IEnumerables.GetHashCode(new[] { 1, 2 }), IEnumerables.GetHashCode(new[] { 2, 1 }));
             Assert.NotEqual(IEnumerables.GetHashCode(new[] { 1, 2 }), IEnumerables.GetHashCode(new[] { 1, 3 }));
+            Assert.Equal(IEnumerables.GetHashCode(new[] { 1 }), IEnumerables.GetHashCode(new object[] { 1, null }));
         }
     }
 }

@@ -119,6 +119,13 @@ namespace GalvoNex.DotNetExtensions.Tests
                 Assert.Throws<ParseException>(() => new TextParser("x").Long());
                 Assert.Throws<ParseException>(() => new TextParser("2").Binary());
             }
+
+            using (new TestCulture("de-DE"))
+            {
+                var parser = new TextParser("1.5 -2.5");
+                Assert.Equal(1.5m, parser.Decimal());
+                Assert.Equal(-2.5d, parser.Double());
+            }
         }
 
 

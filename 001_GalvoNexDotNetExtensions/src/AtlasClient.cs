@@ -242,8 +242,11 @@ namespace GalvoNex.DotNetExtensions
                     m_ReplyEndpoint = null;
                 }
 
-                m_ReplyTimer.Elapsed -= ReplyTimerElapsed;
-                m_ReplyTimer = null;
+                if (m_ReplyTimer != null)
+                {
+                    m_ReplyTimer.Elapsed -= ReplyTimerElapsed;
+                    m_ReplyTimer = null;
+                }
             }
         }
 

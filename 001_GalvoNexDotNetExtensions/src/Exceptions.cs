@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
@@ -281,7 +282,7 @@ namespace GalvoNex.DotNetExtensions
                     var rtle = (ReflectionTypeLoadException)exception;
                     if (rtle.LoaderExceptions != null)
                     {
-                        foreach (var loaderException in rtle.LoaderExceptions)
+                        foreach (var loaderException in rtle.LoaderExceptions.Where(l => l != null))
                         {
                             messages.AppendLine();
                             messages.AppendLine("ReflectionTypeLoadException LoaderException Data:");
@@ -301,8 +302,8 @@ namespace GalvoNex.DotNetExtensions
                 stackTrace.Insert(0, "---> ");
             }
 
-            // InnerException 
-            if (exception.InnerException != null)
+            // InnerException (an AggregateException's is the first of its InnerExceptions below)
+            if (exception.InnerException != null && !(exception is AggregateException))
             {
                 DumpException(exception.InnerException, showStackTrace, showData, messages, stackTrace,
                     excludedProperties);
@@ -395,8 +396,8 @@ namespace GalvoNex.DotNetExtensions
             }
 
 
-            // Go into recursion with inner exception
-            if (current.InnerException != null)
+            // Go into recursion with inner exception (an AggregateException's is the first of its InnerExceptions below)
+            if (current.InnerException != null && !(exception is AggregateException))
             {
                 messages.AppendLine();
                 var innerMessage = current.InnerException.ToUserText();

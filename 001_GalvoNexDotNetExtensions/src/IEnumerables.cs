@@ -171,6 +171,8 @@ namespace GalvoNex.DotNetExtensions
       System.Collections.IEnumerator e1 = ((System.Collections.IEnumerable)obj).GetEnumerator();
       System.Collections.IEnumerator e2 = ((System.Collections.IEnumerable)enumerable).GetEnumerator();
 
+      using (e1 as IDisposable)
+      using (e2 as IDisposable)
       while (true)
       {
         // Both enumerators advance in every round before comparing. If one runs out while the
@@ -217,7 +219,7 @@ namespace GalvoNex.DotNetExtensions
       {
         // XOR ignores order, so {1, 2} and {2, 1} hash alike, and equal pairs cancel: int elements
         // {7, 7} hash to 0, the same as an empty sequence.
-        ret = ret ^ obj.GetHashCode();
+        ret = ret ^ (obj == null ? 0 : obj.GetHashCode());
       }
 
       return ret;

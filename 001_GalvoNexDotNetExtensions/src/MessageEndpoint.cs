@@ -396,8 +396,8 @@ namespace GalvoNex.DotNetExtensions
       
       IntPtr result = this.PostData(win32Window, bytes, timeoutMs);
       
-      // The value compared is the return of SendMessageTimeout passed back by PostData, so exactly
-      // 1 counts as success and any other value counts as failure.
+      // The value compared is the receiver's answer passed back by PostData, so exactly 1, a
+      // consumed packet, counts as success and any other value counts as failure.
       if (result == ((IntPtr)1))
       {
         if (ApplicationHelper.Trace) Log.Info("Post success");
@@ -452,6 +452,13 @@ namespace GalvoNex.DotNetExtensions
       {
         int err = Win32.GetLastError();
         if (ApplicationHelper.Trace) Log.Info("SendMessageTimeout error "+err );
+      }
+      else
+      {
+        // The receiver's HookProc has returned, so the file is read and its answer is in result.
+        // After a timeout the receiver may still open the file, so it is then left open.
+        file.Dispose();
+        ret = result;
       }
 
       return ret;

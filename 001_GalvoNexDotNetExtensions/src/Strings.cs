@@ -624,8 +624,8 @@ namespace GalvoNex.DotNetExtensions
       foreach (var s in parts)
       {
         string formattedPart;
-        if (s.IsNumeric())
-          formattedPart = Decimals.FormatAsNumber(decimal.Parse(s), 0, null);
+        if (s.IsNumeric() && decimal.TryParse(s, out var number))
+          formattedPart = Decimals.FormatAsNumber(number, 0, null);
         else
           formattedPart = s;
         sb.Append(formattedPart);

@@ -912,7 +912,7 @@ namespace GalvoNex.DotNetExtensions
                     pos--;
                 }
             }
-            if (!decimal.TryParse(temp.ToString(), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowExponent, null, out decimal result))
+            if (!decimal.TryParse(temp.ToString(), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowExponent, System.Globalization.CultureInfo.InvariantCulture, out decimal result))
             {
                 Pos = readStart;
                 Exception("Valid US 'Decimal' expected");
@@ -976,7 +976,7 @@ namespace GalvoNex.DotNetExtensions
                 }
                 pos++;
             }
-            if (!double.TryParse(temp.ToString(), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowExponent, null, out double result))
+            if (!double.TryParse(temp.ToString(), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowExponent, System.Globalization.CultureInfo.InvariantCulture, out double result))
             {
                 Pos = readStart;
                 Exception("Valid US 'Double' expected");
