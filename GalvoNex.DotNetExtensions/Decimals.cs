@@ -197,14 +197,14 @@ namespace GalvoNex.DotNetExtensions
 
             if (digits != -1)
             {
-                var tikz = "###,###,###,###,###,###,###,###,###,###,###,##0";
+                var digitsFormat = "###,###,###,###,###,###,###,###,###,###,###,##0";
                 if (digits > 0)
                 {
-                    tikz += "."
+                    digitsFormat += "."
                             + new string('0', digits);
                 }
 
-                return value.Value.ToString(tikz);
+                return value.Value.ToString(digitsFormat);
             }
 
             return ToString(value,

@@ -20,8 +20,8 @@ namespace GalvoNex.DotNetExtensions
 
       // The pointer is widened to 64 bits and printed in uppercase with at least eight digits. For
       // example, 0x1A2B gives "00001A2B", which is trimmed to "1A2B" unless leadingZeros is set.
-      ulong iso = (ulong)(long)handle;
-      string ret = iso.ToString("X8");
+      ulong value = (ulong)(long)handle;
+      string ret = value.ToString("X8");
 
       if(!leadingZeros)
       {

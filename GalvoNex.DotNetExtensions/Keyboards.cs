@@ -24,11 +24,11 @@ namespace GalvoNex.DotNetExtensions
         int us = KeyInterop.VirtualKeyFromKey(key);
         Win32.VirtualKey vk = (Win32.VirtualKey)us;
         
-        int i  =  Win32.GetAsyncKeyState(vk);
+        int keyState  =  Win32.GetAsyncKeyState(vk);
         
         // The high bit of the returned state means the key is down at the moment of the call. The
         // low bit, which reports presses since the last query, is ignored.
-        return (i & 0x8000) == 0x8000;
+        return (keyState & 0x8000) == 0x8000;
       }
       catch(InvalidOperationException)
       {

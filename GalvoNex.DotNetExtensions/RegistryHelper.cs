@@ -79,14 +79,14 @@ namespace GalvoNex.DotNetExtensions
 
         public static object GetNodeOrValue(string absolutePath, bool writable = false)
         {
-            var root = absolutePath.Split('\\');
-            Assertions.Assert(root.Length >= 2, "Path contains at least 2 parts");
+            var parts = absolutePath.Split('\\');
+            Assertions.Assert(parts.Length >= 2, "Path contains at least 2 parts");
 
             // First part is the name of the root node
-            var rootNode = FindRootNode(root[0]);
+            var rootNode = FindRootNode(parts[0]);
             Assertions.Assert(rootNode != null, "Root node identified");
             // Find the rest of the path
-            var restOfPath = absolutePath.Rest(root[0].Length + 1);
+            var restOfPath = absolutePath.Rest(parts[0].Length + 1);
             return GetNodeOrValue(rootNode, restOfPath, writable);
         }
 
@@ -134,12 +134,12 @@ namespace GalvoNex.DotNetExtensions
 
         public static void PutValue(string absolutePath, object value, bool createNonExistingSubKeys = true)
         {
-            var root = absolutePath.Split('\\');
+            var parts = absolutePath.Split('\\');
             // First part is the name of the root node
-            var rootNode = FindRootNode(root[0]);
+            var rootNode = FindRootNode(parts[0]);
             Assertions.Assert(rootNode != null, Translator.T("Root node identified"));
             // Find the rest of the path
-            var restOfPath = absolutePath.Rest(root[0].Length + 1);
+            var restOfPath = absolutePath.Rest(parts[0].Length + 1);
             PutValue(rootNode, restOfPath, value, createNonExistingSubKeys);
         }
 
@@ -163,15 +163,15 @@ namespace GalvoNex.DotNetExtensions
         public static bool Delete(string absolutePath)
         {
             var result = false;
-            var root = absolutePath.Split('\\');
+            var parts = absolutePath.Split('\\');
             // First part is the name of the root node
-            if (root.Length >= 2)
+            if (parts.Length >= 2)
             {
-                var rootNode = FindRootNode(root[0]);
+                var rootNode = FindRootNode(parts[0]);
                 if (rootNode != null)
                 {
                     // Find the rest of the path
-                    var restOfPath = absolutePath.Rest(root[0].Length + 1);
+                    var restOfPath = absolutePath.Rest(parts[0].Length + 1);
                     var node = rootNode.OpenSubKey(restOfPath);
                     if (node != null)
                     {
@@ -203,14 +203,14 @@ namespace GalvoNex.DotNetExtensions
         /// </summary>
         public static void RegisterCommandForExtension(string extension, string verb, string title, string command)
         {
-            var keyPath = Registry.ClassesRoot.CreateSubKey(extension);
-            var keyValue = (string)keyPath.GetValue(null);
-            if (keyValue == null)
+            var extensionNode = Registry.ClassesRoot.CreateSubKey(extension);
+            var fileType = (string)extensionNode.GetValue(null);
+            if (fileType == null)
             {
-                keyValue = extension.Substring(1) + "file";
-                keyPath.SetValue(null, keyValue);
+                fileType = extension.Substring(1) + "file";
+                extensionNode.SetValue(null, fileType);
             }
-            var fileNode = Registry.ClassesRoot.CreateSubKey(keyValue);
+            var fileNode = Registry.ClassesRoot.CreateSubKey(fileType);
             var shellNode = fileNode.CreateSubKey("shell");
             var verbNode = shellNode.CreateSubKey(verb);
             verbNode.SetValue(null, title);
@@ -220,7 +220,7 @@ namespace GalvoNex.DotNetExtensions
             verbNode.Close();
             shellNode.Close();
             fileNode.Close();
-            keyPath.Close();
+            extensionNode.Close();
         }
 
         /// <summary>
@@ -228,11 +228,11 @@ namespace GalvoNex.DotNetExtensions
         /// </summary>
         public static void UnregisterCommandForExtension(string extension, string verb)
         {
-            var keyPath = (RegistryKey) GetNodeOrValue(Registry.ClassesRoot, extension);
-            if (keyPath != null)
+            var extensionNode = (RegistryKey) GetNodeOrValue(Registry.ClassesRoot, extension);
+            if (extensionNode != null)
             {
-                var keyValue = (string)keyPath.GetValue(null);
-                var fileNode = (RegistryKey)GetNodeOrValue(Registry.ClassesRoot, keyValue, true);
+                var fileType = (string)extensionNode.GetValue(null);
+                var fileNode = (RegistryKey)GetNodeOrValue(Registry.ClassesRoot, fileType, true);
                 if (fileNode != null)
                 {
                     var shellNode = fileNode.CreateSubKey("shell");
@@ -246,7 +246,7 @@ namespace GalvoNex.DotNetExtensions
                     }
                     fileNode.Close();
                 }
-                keyPath.Close();
+                extensionNode.Close();
             }
         }
 

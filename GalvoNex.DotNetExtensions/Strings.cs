@@ -358,13 +358,13 @@ namespace GalvoNex.DotNetExtensions
     /// </summary>
     public static string ChangeIndentation(this string text, int tabWidth, int newIndent, int outTabWidth = 2, char outIndentingChar = ' ')
     {
-      const int TAG = 4;
+      const int IndentTabWidth = 4;
       string[] lines = ReplaceTabsBySpaces(text, tabWidth).Split('\n');
 
       int minIndent = int.MaxValue;
       foreach (var l in lines)
       {
-        int i = GetIndent(l, out var blank, TAG);
+        int i = GetIndent(l, out var blank, IndentTabWidth);
         if (!blank && i < minIndent)
           minIndent = i; // max number of individual characters the text should be indented by
       }
@@ -373,7 +373,7 @@ namespace GalvoNex.DotNetExtensions
       {
         for (int index = 0; index < lines.Length; index++)
         {
-          int oldIndent = GetIndent(lines[index], out var blank, TAG);
+          int oldIndent = GetIndent(lines[index], out var blank, IndentTabWidth);
 
           if (blank)
           {
@@ -382,8 +382,8 @@ namespace GalvoNex.DotNetExtensions
           }
 
           int newI = newIndent + (oldIndent - minIndent); // the line's desired total indentation
-          var nL = new string('\t', newI / outTabWidth) + new string(outIndentingChar, newI % outTabWidth);
-          lines[index] = nL + lines[index].TrimStart('\t', ' ');
+          var indentation = new string('\t', newI / outTabWidth) + new string(outIndentingChar, newI % outTabWidth);
+          lines[index] = indentation + lines[index].TrimStart('\t', ' ');
         }
 
         text = lines.Where(l => l != null).ToString("\n");
@@ -402,11 +402,11 @@ namespace GalvoNex.DotNetExtensions
       StringList res = new StringList(text.ReplaceTabsBySpaces(tabWidth).Split('\n'));
       for (int i = 0; i < res.Count; i++)
       {
-        string dboStr = res[i].TrimEnd();
-        if (dboStr.Length > maxWidth)
+        string line = res[i].TrimEnd();
+        if (line.Length > maxWidth)
         {
           int breakIndex;
-          int lineStartIndent = GetIndent(dboStr, out var emptyLine, tabWidth);
+          int lineStartIndent = GetIndent(line, out var emptyLine, tabWidth);
           if (lineStartIndent >= maxWidth)
           {
             breakIndex = lineStartIndent;
@@ -415,18 +415,18 @@ namespace GalvoNex.DotNetExtensions
           else
           {
             breakIndex = maxWidth;
-            while (breakIndex > lineStartIndent && !char.IsWhiteSpace(dboStr[breakIndex - 1]))
+            while (breakIndex > lineStartIndent && !char.IsWhiteSpace(line[breakIndex - 1]))
               breakIndex--;
 
             if (breakIndex == lineStartIndent)
               breakIndex = maxWidth;
           }
 
-          string line1 = dboStr.Left(breakIndex).TrimEnd();
+          string line1 = line.Left(breakIndex).TrimEnd();
           string spaces = new string(' ', lineStartIndent);
           res[i] = line1;
 
-          string line2 = spaces + dboStr.Rest(breakIndex).TrimStart();
+          string line2 = spaces + line.Rest(breakIndex).TrimStart();
           res.Insert(i + 1, line2);
         }
       }

@@ -1078,17 +1078,17 @@ namespace GalvoNex.DotNetExtensions
         public bool CheckForWords(StringComparison comparison, Func<char, bool> isStopCharFunc, params string[] words)
         {
             Assertions.Assert(words.Length > 0, "At least 1 word specified");
-            int temp = Pos;
+            int startPos = Pos;
             for (int i = 0; i < words.Length; i++)
             {
                 if (IsAtEnd)
                 {
-                    Pos = temp;
+                    Pos = startPos;
                     return false;
                 }
                 if (!string.Equals(ReadWord(isStopCharFunc), words[i], comparison))
                 {
-                    Pos = temp;
+                    Pos = startPos;
                     return false;
                 }
                 while (pos < length && isStopCharFunc(text[pos]))
@@ -1096,7 +1096,7 @@ namespace GalvoNex.DotNetExtensions
                     pos++;
                 }
             }
-            Pos = temp;
+            Pos = startPos;
             return true;
         }
 
@@ -1255,17 +1255,17 @@ namespace GalvoNex.DotNetExtensions
 
         public void Exception(Exception ex, params Argument[] arguments)
         {
-            string str = "";
+            string addText = "";
             if (Source.IsVisible())
             {
-                str = Translator.T("Source: {0}", Source);
+                addText = Translator.T("Source: {0}", Source);
             }
-            ParseException ex2 = new ParseException(text, pos, lineNumber, ColumnNumber, str, ex, arguments);
+            ParseException parseException = new ParseException(text, pos, lineNumber, ColumnNumber, addText, ex, arguments);
             if (Source.IsVisible())
             {
-                ex2.Data.Add("Source", Source);
+                parseException.Data.Add("Source", Source);
             }
-            throw ex2;
+            throw parseException;
         }
 
 
@@ -1407,9 +1407,9 @@ namespace GalvoNex.DotNetExtensions
 
         public override string ToString()
         {
-            string str = Source.IsVisible() ? Source : "TextParser";
-            string str2 = CurrentLine.Insert(ColumnNumber, "-->");
-            return str + Translator.T(" Ln {0} Col {1}: {2}", LineNumber, ColumnNumber, str2);
+            string name = Source.IsVisible() ? Source : "TextParser";
+            string markedLine = CurrentLine.Insert(ColumnNumber, "-->");
+            return name + Translator.T(" Ln {0} Col {1}: {2}", LineNumber, ColumnNumber, markedLine);
         }
 
 

@@ -115,11 +115,11 @@ namespace GalvoNex.DotNetExtensions
             {
               if (Strings.IsVisible(lines[i]))
               {
-                var translation = ConvertBack(lines[i]);
+                var usEnglish = ConvertBack(lines[i]);
                 var translated = ConvertBack(lines[i + 1]);
-                if (translated != translation)
+                if (translated != usEnglish)
                 {
-                  table[translation] = translated;
+                  table[usEnglish] = translated;
                 }
                 i++;
               }

@@ -90,16 +90,16 @@ namespace GalvoNex.DotNetExtensions
 
                while (true)
                {
-                  var num = responseStream.Read(buffer, 0, buffer.Length);
-                  if (num == 0)
+                  var bytesRead = responseStream.Read(buffer, 0, buffer.Length);
+                  if (bytesRead == 0)
                   {
                      break;
                   }
-                  if (memoryStream.Length + num > MaxLength)
+                  if (memoryStream.Length + bytesRead > MaxLength)
                   {
                      throw new InvalidDataException(Translator.T("Data at '{0}' is longer than the allowed maximum of {1}", uri, MaxLength));
                   }
-                  memoryStream.Write(buffer, 0, num);
+                  memoryStream.Write(buffer, 0, bytesRead);
                }
                responseStream.Dispose();
                webResponse.Dispose();
