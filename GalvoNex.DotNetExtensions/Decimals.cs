@@ -39,7 +39,7 @@ namespace GalvoNex.DotNetExtensions
 
             // May be a percent value
             if (text
-                .TrimEnd(new char[0])
+                .TrimEnd()
                 .EndsWith("%"))
             {
                 text = Strings.RemoveEnd(text, "%", StringComparison.CurrentCulture);
@@ -87,7 +87,7 @@ namespace GalvoNex.DotNetExtensions
 
             // May be a percent value
             if (text
-                .TrimEnd(new char[0])
+                .TrimEnd()
                 .EndsWith("%"))
             {
                 text = Strings.RemoveEnd(text, "%", StringComparison.CurrentCulture);
@@ -234,7 +234,7 @@ namespace GalvoNex.DotNetExtensions
             }
 
             return string.Format(customCulture, "{0:C}", value)
-                .TrimStart(new char[0]);
+                .TrimStart();
         }
 
 
@@ -277,14 +277,11 @@ namespace GalvoNex.DotNetExtensions
                 return true;
             }
 
+            decimal result = 0;
+            if (TryParse(text, ref result))
             {
-                decimal result;
-                result = 0;
-                if (TryParse(text, ref result))
-                {
-                    value = result;
-                    return true;
-                }
+                value = result;
+                return true;
             }
 
             return false;

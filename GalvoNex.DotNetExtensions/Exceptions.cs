@@ -364,8 +364,6 @@ namespace GalvoNex.DotNetExtensions
         /// </summary>
         public static string ToUserText(this Exception exception)
         {
-            Exception current = exception;
-
             var messages = new StringBuilder();
 
             // Strip "ArgumentedException" from output
@@ -376,13 +374,13 @@ namespace GalvoNex.DotNetExtensions
                 messages.Append(name + ": ");
             }
 
-            if (current.Message.IsVisible())
+            if (exception.Message.IsVisible())
             {
-                messages.Append(current.Message.Trim());
+                messages.Append(exception.Message.Trim());
             }
             else
             {
-                messages.Append(current.GetType()); // Nothing to display, so display exception type
+                messages.Append(exception.GetType()); // Nothing to display, so display exception type
             }
 
             // Win32 exceptions have numbers
@@ -397,10 +395,10 @@ namespace GalvoNex.DotNetExtensions
 
 
             // Go into recursion with inner exception (an AggregateException's is the first of its InnerExceptions below)
-            if (current.InnerException != null && !(exception is AggregateException))
+            if (exception.InnerException != null && !(exception is AggregateException))
             {
                 messages.AppendLine();
-                var innerMessage = current.InnerException.ToUserText();
+                var innerMessage = exception.InnerException.ToUserText();
                 messages.Append(innerMessage);
             }
 

@@ -27,7 +27,6 @@ namespace GalvoNex.DotNetExtensions
     /// <param name="format">format string to use on the elements of the collection. Defaults to "{0}".</param>
     public static string ToString(this System.Collections.IEnumerable enumerable, string start, string delimiter, string end, string format = "{0}")
     {
-      string ret;
       int    count;
 
       // A null sequence gives an empty string, not start plus end. An empty sequence gives start
@@ -49,9 +48,8 @@ namespace GalvoNex.DotNetExtensions
       }
 
       sb.Append(end);
-      ret = sb.ToString();
 
-      return ret;
+      return sb.ToString();
     }
 
     /// <summary>
@@ -169,7 +167,7 @@ namespace GalvoNex.DotNetExtensions
       if (!(obj is System.Collections.IEnumerable))                                 return false;
 
       System.Collections.IEnumerator e1 = ((System.Collections.IEnumerable)obj).GetEnumerator();
-      System.Collections.IEnumerator e2 = ((System.Collections.IEnumerable)enumerable).GetEnumerator();
+      System.Collections.IEnumerator e2 = enumerable.GetEnumerator();
 
       using (e1 as IDisposable)
       using (e2 as IDisposable)

@@ -25,7 +25,7 @@ namespace GalvoNex.DotNetExtensions
 
       if(!leadingZeros)
       {
-        ret = ret.TrimStart(new char[]{'0'});
+        ret = ret.TrimStart('0');
       }
 
       return ret;
@@ -35,9 +35,7 @@ namespace GalvoNex.DotNetExtensions
     {
       if (Strings.IsInvisible(hex))  return IntPtr.Zero;
       
-      long  ul   =  Convert.ToInt64(hex, 16);
-      IntPtr ret = (IntPtr)ul;
-      return ret;
+      return (IntPtr)Convert.ToInt64(hex, 16);
     }
 
   #endregion

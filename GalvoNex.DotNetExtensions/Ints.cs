@@ -31,8 +31,7 @@ namespace GalvoNex.DotNetExtensions
       // Parsing uses the current culture and accepts surrounding spaces, a sign and group
       // separators, so under an en-US culture " -1,234 " parses to -1234. A decimal point or an
       // exponent is rejected.
-      int val = int.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, NumberFormatInfo.CurrentInfo);
-      return val;
+      return int.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, NumberFormatInfo.CurrentInfo);
     }
 
     public static int MinMax(this int val, int min, int max)

@@ -21,8 +21,7 @@ namespace GalvoNex.DotNetExtensions
       {
         // KeyInterop converts the WPF Key to its Win32 virtual-key code, which is then cast to the
         // Win32.VirtualKey type the wrapper expects.
-        int us = KeyInterop.VirtualKeyFromKey(key);
-        Win32.VirtualKey vk = (Win32.VirtualKey)us;
+        Win32.VirtualKey vk = (Win32.VirtualKey)KeyInterop.VirtualKeyFromKey(key);
         
         int keyState  =  Win32.GetAsyncKeyState(vk);
         

@@ -181,8 +181,7 @@ namespace GalvoNex.DotNetExtensions
         if(m.Msg.IsOneOf((int)Win32.Message.ATLAS_ENDPOINTMESSAGE, (int)Win32.Message.WM_QUERYENDSESSION))
         {
           bool handled = false;
-          IntPtr ip = delegateProc(m.HWnd, m.Msg, m.WParam, m.LParam, ref handled);
-          m.Result = ip;
+          m.Result = delegateProc(m.HWnd, m.Msg, m.WParam, m.LParam, ref handled);
 
           if (!handled)
           {
@@ -207,7 +206,7 @@ namespace GalvoNex.DotNetExtensions
 
     private IntPtr HookProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
     {
-      Win32.Message message = (Win32.Message)(uint)msg;
+      Win32.Message message = (Win32.Message)msg;
       switch(message)
       {
         case Win32.Message.WM_QUERYENDSESSION:

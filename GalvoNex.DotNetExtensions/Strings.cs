@@ -157,8 +157,7 @@ namespace GalvoNex.DotNetExtensions
       if (str == null)
         return "";
 
-      string res = "\"" + Objects.ToNonNullString(str).Replace("\"", "\"\"") + "\"";
-      return res;
+      return "\"" + Objects.ToNonNullString(str).Replace("\"", "\"\"") + "\"";
     }
 
 
@@ -167,8 +166,7 @@ namespace GalvoNex.DotNetExtensions
       if (str == null)
         return "''";
 
-      string res = "'" + str.Replace("'", "\\'") + "'";
-      return res;
+      return "'" + str.Replace("'", "\\'") + "'";
     }
 
 
@@ -632,8 +630,7 @@ namespace GalvoNex.DotNetExtensions
         sb.Append(' ');
       }
 
-      var result = sb.ToString().TrimEnd();
-      return result;
+      return sb.ToString().TrimEnd();
     }
 
 
